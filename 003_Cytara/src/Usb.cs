@@ -1,0 +1,12 @@
+using Quadetro;
+
+namespace Cytara
+{
+    public class Usb : Quadetro.Usb
+    {
+        /// <summary>
+        /// Adds no state; construction runs only the Quadetro.Usb parameterless constructor.
+        /// </summary>
+        public Usb() { }
+    }
+}
