@@ -387,9 +387,9 @@ namespace Quadetro
                         byte[] buffer = new byte[LOG_READ_CHUNK_SIZE];
                         uint logs_end;
                         if (INTERNAL_LOG_LUN == lun)
-                            logs_end = Get(0, CAL_DATA_FIELD.INTERNAL_LOG_LAST_BLOCK);
+                            logs_end = Get(0, Interface.VAR_LOG_BLOCK_COUNT);
                         else if (EXTERNAL_LOG_LUN == lun)
-                            logs_end = Get(0, CAL_DATA_FIELD.EXTERNAL_LOG_LAST_BLOCK);
+                            logs_end = Get(0, Interface.VAR_EPOCH_LOG_BLOCK_COUNT);
                         else
                             logs_end = 0;
 

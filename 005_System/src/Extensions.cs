@@ -395,8 +395,7 @@ namespace System
 
         public static string Ellipsis(this string input, int length)
         {
-            // A string exactly length long still gets truncated and the "..." appended.
-            if (string.IsNullOrEmpty(input) || input.Length < length)
+            if (string.IsNullOrEmpty(input) || input.Length <= length)
             {
                 return input;
             }
@@ -528,9 +527,7 @@ namespace System
         public static string StringToHex(this string input)
         {
             int[] values = input.ToCharArray().Select(Convert.ToInt32).ToArray();
-            // No zero padding, so "\n" becomes "A" rather than "0A" and the output cannot always
-            // be read back by HexToString.
-            string result = values.Select(value => string.Format("{0:X}", value)).
+            string result = values.Select(value => string.Format("{0:X2}", value)).
                     Aggregate("", (current, hexOutput) => current + hexOutput);
             return result;
         }
@@ -540,11 +537,11 @@ namespace System
         /// </summary>
         public static string GetCSVSafeValue(this object value)
         {
-            // Embedded quotes are not doubled; only values with a comma are quoted.
+            // Only values with a comma are quoted, their own quotes doubled.
             if (value.ToString().Contains(','))
             {
                 return "\"" +
-                                value + "\"";
+                                value.ToString().Replace("\"", "\"\"") + "\"";
                 
             }
 
@@ -857,6 +854,40 @@ namespace System
         public static string ToUTCRelativeDateString(this DateTime theDate)
         {
             return new TimeSpan(DateTime.UtcNow.Ticks - theDate.Ticks).ToRelativeDateString(false);
+        }
+
+        /// <summary>
+        /// The friendly phrase for how long ago a span was, from seconds up to years, such as
+        /// "5 minutes ago"; capitalize starts it with a capital letter.
+        /// </summary>
+        public static string ToRelativeDateString(this TimeSpan span, bool capitalize)
+        {
+            string text;
+            if (span.TotalMinutes < 1)
+                text = span.Seconds == 1 ? "one second ago" : span.Seconds + " seconds ago";
+            else if (span.TotalMinutes < 2)
+                text = "a minute ago";
+            else if (span.TotalHours < 1)
+                text = span.Minutes + " minutes ago";
+            else if (span.TotalHours < 2)
+                text = "an hour ago";
+            else if (span.TotalDays < 1)
+                text = span.Hours + " hours ago";
+            else if (span.TotalDays < 2)
+                text = "yesterday";
+            else if (span.TotalDays < 30)
+                text = span.Days + " days ago";
+            else if (span.TotalDays < 365)
+            {
+                int months = span.Days / 30;
+                text = months <= 1 ? "one month ago" : months + " months ago";
+            }
+            else
+            {
+                int years = span.Days / 365;
+                text = years <= 1 ? "one year ago" : years + " years ago";
+            }
+            return capitalize ? char.ToUpper(text[0]) + text.Substring(1) : text;
         }
 
         // Epoch times are used on Javascript code

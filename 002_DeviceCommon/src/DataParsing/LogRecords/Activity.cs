@@ -117,7 +117,7 @@ namespace DeviceCommon.DataParsing.LogRecords
         {
             switch(record.Type) {
                 case LogCodes.ACTIVITY:
-                    return GetPackedSamples(record.Buffer, scaleFactor, swapAxis, rev);
+                    return GetPackedSamples(record.Payload, scaleFactor, swapAxis, rev);
                 case LogCodes.ZERO:
                     return GetZeroSample();
                 case LogCodes.ACTIVITY2:
@@ -158,9 +158,9 @@ namespace DeviceCommon.DataParsing.LogRecords
         /// </summary>
         private static DateTime GetStopTime(RecordTypeSelector parser, IDictionary<Tuple<ushort, ushort>, uint> parameters) 
         {
-            var time = parameters.ContainsKey(DeviceCommon.Constants.Parameters.Key.ACTUAL_STOP_TIME) ?
-                parameters[DeviceCommon.Constants.Parameters.Key.ACTUAL_STOP_TIME] :
-                parameters[DeviceCommon.Constants.Parameters.Key.TARGET_STOP_TIME];
+            var time = parameters.ContainsKey(Parameters.Key.ACTUAL_STOP_TIME) ?
+                parameters[Parameters.Key.ACTUAL_STOP_TIME] :
+                parameters[Parameters.Key.TARGET_STOP_TIME];
 
             // Zero means no stop time was recorded. The stop time is then the last ACTIVITY record
             // plus one second. With no ACTIVITY records, Last() throws.
