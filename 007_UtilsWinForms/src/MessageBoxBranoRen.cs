@@ -64,7 +64,8 @@ namespace Utils.WinForms
 		}
 
 		/// <summary>
-		/// Takes text and result pairs; the last button also answers the Escape key.
+		/// Takes text and result pairs, shown left to right; the last button also answers the
+		/// Escape key.
 		/// </summary>
 		private void AddButtons(params object[] textsAndResults)
 		{
@@ -77,6 +78,8 @@ namespace Utils.WinForms
 					AutoSize = true,
 				};
 				pnlButtons.Controls.Add(button);
+				// The panel flows right to left, so each new button goes first to end up rightmost.
+				pnlButtons.Controls.SetChildIndex(button, 0);
 				if (i == 0)
 					AcceptButton = button;
 				CancelButton = button;
