@@ -22,7 +22,6 @@ namespace Tests
         {
             public bool Cancelled { get; set; }
             public event Action Cancel;
-            public void Raise() { Cancelled = true; Cancel(); }
         }
 
         [Fact]
