@@ -23,6 +23,11 @@ namespace MadWizard.WinUSBNet
         private readonly Dictionary<Tuple<int, int>, uint> variables = new Dictionary<Tuple<int, int>, uint>();
         private uint logNextPointer;
 
+        /// <summary>
+        /// The last init request (0x01) the device received.
+        /// </summary>
+        public int InitRequest { get; private set; }
+
         public DeviceFolder(string path)
         {
             Path = path;
@@ -69,7 +74,7 @@ namespace MadWizard.WinUSBNet
             switch (request)
             {
                 case 0x01:
-                    variables[Tuple.Create(-1, 0)] = (uint)value;
+                    InitRequest = value;
                     break;
                 case 0x05:
                     variables[Tuple.Create(value, index)] = BitConverter.ToUInt32(data, 0);
@@ -139,7 +144,7 @@ namespace MadWizard.WinUSBNet
         private void SaveVariables()
         {
             File.WriteAllLines(System.IO.Path.Combine(Path, "variables.txt"),
-                variables.Where(v => v.Key.Item1 >= 0).Select(v => v.Key.Item1 + " " + v.Key.Item2 + " " + v.Value));
+                variables.Select(v => v.Key.Item1 + " " + v.Key.Item2 + " " + v.Value));
         }
 
         private void Write(int lun, uint address, byte[] payload)
