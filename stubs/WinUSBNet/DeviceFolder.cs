@@ -109,10 +109,9 @@ namespace MadWizard.WinUSBNet
                     if (Setting("fastread2", "yes") == "no")
                         throw new IOException("FASTREAD2 failed.", new Win32Exception(31));
                     uint address = BitConverter.ToUInt32(data, 0);
-                    int length = BitConverter.ToInt32(data, 4);
-                    byte[] log = Area(value);
-                    int payload = Math.Max(0, Math.Min(length - CLETUS_PAGE_HEADER, log.Length - (int)address));
-                    pipe.Enqueue(Page(log, (int)address, length));
+                    byte[] page = Page(Area(value), (int)address, BitConverter.ToInt32(data, 4));
+                    pipe.Enqueue(page);
+                    int payload = BitConverter.ToUInt16(page, 3) - CLETUS_PAGE_HEADER;
                     logNextPointer = payload == 0 ? 0 : address + (uint)payload;
                     break;
                 default:
