@@ -20,13 +20,6 @@ namespace Tests
             return (Cletus.Usb.Connection)Cletus.Usb.Open(Enumerator.GetDevices().Single(d => d.DevicePath == path));
         }
 
-        private static byte[] Read(UsbConnection connection, int lun, ProgressTask task = null, RecordingLogger logger = null)
-        {
-            var stream = new MemoryStream();
-            connection.ReadLun(lun, stream, task, logger);
-            return stream.ToArray();
-        }
-
         [Fact]
         public void GetDevices_ListsOnlyItsInterface()
         {
@@ -105,16 +98,16 @@ namespace Tests
                 Assert.Equal(firmware, TestDevices.Area(path, 0));
 
                 var task = new ProgressTask();
-                byte[] lun0 = Read(connection, 0, task);
+                byte[] lun0 = TestDevices.Read(connection, 0, task);
                 Assert.Equal(131072, lun0.Length);
                 Assert.Equal(131072, task.Current);
                 Assert.Equal(firmware, lun0.Take(5000));
                 Assert.All(lun0.Skip(5000), b => Assert.Equal(0xFF, b));
 
-                byte[] lun2 = Read(connection, 2);
+                byte[] lun2 = TestDevices.Read(connection, 2);
                 Assert.Equal(eeprom, lun2.Take(100));
                 Assert.Equal(2048, lun2.Length);
-                Assert.Throws<NotSupportedException>(() => Read(connection, 3));
+                Assert.Throws<NotSupportedException>(() => TestDevices.Read(connection, 3));
             }
         }
 
@@ -133,9 +126,9 @@ namespace Tests
             {
                 var task = new ProgressTask();
                 var logger = new RecordingLogger();
-                Assert.Equal(log, Read(connection, 1, task, logger));
+                Assert.Equal(log, TestDevices.Read(connection, 1, task, logger));
                 Assert.Equal(5000, task.Current);
-                Assert.Equal(epochs, Read(connection, 5));
+                Assert.Equal(epochs, TestDevices.Read(connection, 5));
                 Assert.Equal(flags != "", logger.Lines.Contains("Falling back to Cletus FASTREAD download..."));
             }
         }
@@ -149,7 +142,7 @@ namespace Tests
             TestDevices.Area(path, 5, epochs);
             using (var connection = Open(devices, path))
             {
-                Assert.Empty(Read(connection, 1));
+                Assert.Empty(TestDevices.Read(connection, 1));
 
                 var buf = new byte[2048];
                 Assert.Equal(2039u, connection.FastRead2(5, buf, 0, 2048));

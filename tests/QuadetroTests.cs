@@ -20,13 +20,6 @@ namespace Tests
             public Dictionary<string, VariableId> All { get { return variables; } }
         }
 
-        private static byte[] Read(UsbConnection connection, int lun, ProgressTask task = null)
-        {
-            var stream = new MemoryStream();
-            connection.ReadLun(lun, stream, task);
-            return stream.ToArray();
-        }
-
         [Fact]
         public void Interfaces_NameEveryVariableByItsLabel()
         {
@@ -54,11 +47,11 @@ namespace Tests
             using (var connection = Cytara.Usb.Open(Enumerator.GetDevices().Single()))
             {
                 var task = new ProgressTask();
-                Assert.Equal(log, Read(connection, 1, task));
+                Assert.Equal(log, TestDevices.Read(connection, 1, task));
                 Assert.Equal(10000, task.Current);
-                Assert.Equal(epochs, Read(connection, 5));
+                Assert.Equal(epochs, TestDevices.Read(connection, 5));
                 Assert.Equal("CYT0000000001", connection.ReadSerialNumber());
-                Assert.Throws<NotSupportedException>(() => Read(connection, 2));
+                Assert.Throws<NotSupportedException>(() => TestDevices.Read(connection, 2));
             }
         }
 
@@ -90,12 +83,12 @@ namespace Tests
             {
                 connection.WriteFirmware(firmware);
                 Assert.Equal(firmware, TestDevices.Area(path, 0));
-                byte[] small = Read(connection, 0);
+                byte[] small = TestDevices.Read(connection, 0);
                 Assert.Equal(0x5E000, small.Length);
                 Assert.Equal(firmware, small.Take(1300));
 
                 connection.WriteFirmware(new byte[255 * 512 + 497]);
-                Assert.Equal(0x7E000, Read(connection, 0).Length);
+                Assert.Equal(0x7E000, TestDevices.Read(connection, 0).Length);
             }
         }
 

@@ -38,6 +38,16 @@ namespace Tests
             return File.ReadAllBytes(Path.Combine(device, "lun" + lun + ".bin"));
         }
 
+        /// <summary>
+        /// Downloads a memory area through the connection's ReadLun.
+        /// </summary>
+        public static byte[] Read(WinUsbWrapper.UsbConnection connection, int lun, Utils.ProgressTaskManager.ProgressTask task = null, ILogger logger = null)
+        {
+            var stream = new MemoryStream();
+            connection.ReadLun(lun, stream, task, logger);
+            return stream.ToArray();
+        }
+
         public static byte[] Bytes(int count, int seed)
         {
             var bytes = new byte[count];
