@@ -111,13 +111,21 @@ namespace Tests
             Assert.Throws<ArgumentException>(() => Activity.Extract(new Record(LogBytes.Record(6, T, new byte[1])), 1));
         }
 
-        private static List<Tuple<double, double>> Series(uint actualStop, uint targetStop)
+        private static readonly byte[][] OneActivity = {
+            LogBytes.Record(0, T + 1, LogBytes.Pack(1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4)),
+            LogBytes.Record(0x15, T, new byte[8])
+        };
+
+        private static RecordTypeSelector Parser(byte[][] records)
         {
-            var stream = LogBytes.Stream(
-                LogBytes.Record(0, T + 1, LogBytes.Pack(1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4)),
-                LogBytes.Record(0x15, T, new byte[8]));
-            var parser = new RecordTypeSelector(stream);
+            var parser = new RecordTypeSelector(LogBytes.Stream(records));
             parser.BuildIndex();
+            return parser;
+        }
+
+        private static List<Tuple<double, double>> Series(uint actualStop, uint targetStop, byte[][] records)
+        {
+            var parser = Parser(records);
             var parameters = new Parameters(LogBytes.Parameters(1, 10, 4, 0, 0x37, 0x09400000, 1, 12, T, 0, 4, actualStop, 1, 13, targetStop));
             return Activity.Extract(parser, parameters)
                 .Select(row => Tuple.Create((row.Timestamp - Start).TotalSeconds, row.Sample[0] * 256))
@@ -127,13 +135,27 @@ namespace Tests
         [Fact]
         public void ActivitySeries_FillsGapsAtTheSampleRate()
         {
-            var rows = Series(T + 3, T + 100);
+            var rows = Series(T + 3, T + 100, OneActivity);
 
             Assert.Equal(Enumerable.Range(0, 12).Select(i => i * 0.25), rows.Select(r => r.Item1));
             Assert.Equal(new double[] { 0, 0, 0, 0, 1, 2, 3, 4, 4, 4, 4, 4 }, rows.Select(r => r.Item2));
 
             // A zero stop time ends one second after the last ACTIVITY record.
-            Assert.Equal(8, Series(0, T + 100).Count);
+            Assert.Equal(8, Series(0, T + 100, OneActivity).Count);
+
+            // An undated ZERO record (payload byte 1 not 1) is skipped; later ZERO records still count.
+            var four = LogBytes.Pack(5, 5, 5, 6, 6, 6, 7, 7, 7, 8, 8, 8);
+            var withUndated = new[] {
+                LogBytes.Record(0, T, four),
+                LogBytes.Record(3, T + 1, new byte[] { 0, 1 }),
+                LogBytes.Record(3, T + 2, new byte[] { 0, 0 }),
+                LogBytes.Record(0, T + 3, four),
+                LogBytes.Record(3, T + 4, new byte[] { 0, 1 }),
+                LogBytes.Record(0, T + 5, four)
+            };
+            Assert.Equal(new[] { "0@0", "3@1", "0@3", "3@4", "0@5" },
+                Activity.GetEnumerable(Parser(withUndated)).Select(r => r.Type + "@" + (r.Timestamp - Start).TotalSeconds));
+            Assert.Equal(new double[] { 8, 0, 0, 0, 0, 5 }, Series(T + 6, T + 100, withUndated).Skip(15).Take(6).Select(r => r.Item2));
         }
 
         private static byte[] Epoch(byte type, uint timestamp, params ushort[] values)

@@ -34,6 +34,8 @@ namespace Tests
             Assert.Equal("\"a,\"\"b\"\"\"", "a,\"b\"".GetCSVSafeValue());
             Assert.Equal("plain", "plain".GetCSVSafeValue());
             Assert.Equal("Camel Case Word", "CamelCaseWord".Wordify());
+            Assert.Equal("some ID", "someID".Wordify());
+            Assert.Equal("ID Number", "IDNumber".Wordify());
             Assert.Equal("ab", "abc".Left(2));
             Assert.Equal("a_b", "a/b".ReplaceInvalidFileNameChars());
         }
@@ -58,6 +60,10 @@ namespace Tests
             Assert.Throws<ArgumentException>(() => DateTime.Now.ParseMilitaryTime("2500"));
             Assert.Throws<ArgumentException>(() => DateTime.Now.ParseMilitaryTime("1260"));
             Assert.Throws<FormatException>(() => DateTime.Now.ParseMilitaryTime("ab00"));
+
+            // One-character format pieces around the day are custom formats, not standard ones.
+            Assert.Equal("4th March 2024", new DateTime(2024, 3, 4).ToDaySuffixString("d MMMM yyyy"));
+            Assert.Equal("Mar 4th.", new DateTime(2024, 3, 4).ToDaySuffixString("MMM d."));
         }
 
         [Theory]
@@ -93,9 +99,14 @@ namespace Tests
         {
             Assert.Equal(50, 5.0.Percent(10));
             Assert.Equal(100, 20.0.Percent(10));
+            Assert.Equal(0, 5.0.Percent(10, -5));
             Assert.Equal("1,234,567", 1234567.ThousandsPretty());
             Assert.Equal("1,234.5", 1234.5.ThousandsPretty(1));
             Assert.Equal("1,235", 1234.999.ThousandsPretty(2));
+            Assert.Equal("-1,234.25", (-1234.25m).ThousandsPretty(2));
+            Assert.Equal("-1,234", (-1234.25).ThousandsPretty());
+            Assert.Equal("12.00001", 12.00001.ThousandsPretty(5));
+            Assert.Equal("1,234.50", 1234.5m.ThousandsPretty(2, true));
             Assert.Equal("1.5 KB", 1536L.BytesToFormattedString());
             Assert.Equal("2 GB", (2L << 30).BytesToFormattedString());
             Assert.Equal("512 Bytes", 512L.BytesToFormattedString());

@@ -432,7 +432,7 @@ namespace System
             }
 
             return string.Join(" ",
-                    Regex.Split(camelCaseWord, @"(?<!^)(?=[A-Z])"));
+                    Regex.Split(camelCaseWord, @"(?<!^)(?=[A-Z][a-z])|(?<=[a-z])(?=[A-Z])"));
         }
 
         /// <summary>
@@ -725,9 +725,11 @@ namespace System
 
             var lastDIndex = format.LastIndexOf('d');
             // The suffix is inserted after the last 'd' in the format; a format with no 'd' has
-            // lastDIndex -1, so the suffix is prefixed.
-            var asString = date.ToString(format.Substring(0, lastDIndex + 1)) + suffix +
-                            (format.Length > (lastDIndex + 1) ? date.ToString(format.Substring(lastDIndex + 1)) : "");
+            // lastDIndex -1, so the suffix is prefixed. A one-character piece takes a leading '%' so
+            // it is read as a custom format, not a standard one.
+            Func<string, string> custom = piece => piece.Length == 1 ? "%" + piece : piece;
+            var asString = date.ToString(custom(format.Substring(0, lastDIndex + 1))) + suffix +
+                            (format.Length > (lastDIndex + 1) ? date.ToString(custom(format.Substring(lastDIndex + 1))) : "");
             return asString;
         }
 
@@ -1180,9 +1182,9 @@ namespace System
                 return 0;
             }
 
-            if (scale < 0)
+            if (scale <= 0)
             {
-                scale = 0;
+                return 0;
             }
 
             // Values above max are capped at scale rather than exceeding 100%.
@@ -1209,7 +1211,10 @@ namespace System
         /// <param name="forceRounding">Forces decimals display to be rounded - shows trailing 0s</param>
         public static string ThousandsPretty(this decimal d, int precision = 0, bool forceRounding = false)
         {
-            var intVal = string.Format("{0:#,0}", Math.Floor(d));
+            // The sign is written once, before the digits of the whole part.
+            var sign = d < 0 ? "-" : "";
+            d = Math.Abs(d);
+            var intVal = sign + string.Format("{0:#,0}", Math.Floor(d));
             // The non-short-circuit | evaluates both sides; either a positive precision or
             // forceRounding takes the decimal path.
             if (precision > 0 | forceRounding)
@@ -1219,11 +1224,11 @@ namespace System
                 var decimalVal = Math.Round(d % decimal.One, precision);
                 if (decimalVal == 1.0m)
                 {
-                    intVal = string.Format("{0:#,0}", Math.Floor(d) + 1);
+                    intVal = sign + string.Format("{0:#,0}", Math.Floor(d) + 1);
                 }
-                // Substring(1) drops the leading "0" of e.g. "0.25", leaving ".25"; a zero
-                // fraction appends nothing.
-                return intVal + (decimalVal == decimal.Zero ? "" : decimalVal.ToString().Substring(1));
+                // Substring(1) drops the leading "0" of e.g. "0.25", leaving ".25"; trailing 0s
+                // are kept only with forceRounding, so otherwise a zero fraction appends nothing.
+                return intVal + decimalVal.ToString("0." + new string(forceRounding ? '0' : '#', precision)).Substring(1);
             }
             return intVal;
         }
@@ -1239,7 +1244,9 @@ namespace System
         /// <param name="forceRounding">Forces decimals display to be rounded - shows trailing 0s</param>
         public static string ThousandsPretty(this double d, int precision = 0, bool forceRounding = false)
         {
-            var intVal = string.Format("{0:#,0}", Math.Floor(d));
+            var sign = d < 0 ? "-" : "";
+            d = Math.Abs(d);
+            var intVal = sign + string.Format("{0:#,0}", Math.Floor(d));
             if (precision > 0 | forceRounding)
             {
                 var decimalVal = Math.Round(d % 1, precision, MidpointRounding.AwayFromZero);
@@ -1247,9 +1254,9 @@ namespace System
                 // to a whole one, as 5.999 at precision 2.
                 if (decimalVal == 0.99999999999999999999)
                 {
-                    intVal = string.Format("{0:#,0}", Math.Floor(d) + 1);
+                    intVal = sign + string.Format("{0:#,0}", Math.Floor(d) + 1);
                 }
-                return intVal + (decimalVal == 0 ? "" : decimalVal.ToString().Substring(1));
+                return intVal + decimalVal.ToString("0." + new string(forceRounding ? '0' : '#', precision)).Substring(1);
             }
             return intVal;
         }

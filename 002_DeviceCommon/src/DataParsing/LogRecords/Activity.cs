@@ -189,6 +189,18 @@ namespace DeviceCommon.DataParsing.LogRecords
             }
         }
 
+        // Don't bother putting undated records on the heap: they are skipped and the stream moves on.
+        private static bool MoveNextDated(IEnumerator<Record> recordTypeEnumerator)
+        {
+            while(recordTypeEnumerator.MoveNext()) {
+                var next = recordTypeEnumerator.Current;
+                if(next.Type != 3 || next.Buffer[9] == 0x01) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Merges the three record streams in time order. The list holds at most one pending record
         /// per stream and stays sorted, so heap[0] is always the earliest.
@@ -206,7 +218,7 @@ namespace DeviceCommon.DataParsing.LogRecords
                 };
 
                 foreach(var re in recordTypeEnumerators) {
-                    if(re.MoveNext()) {
+                    if(MoveNextDated(re)) {
                         heap.Add(re.Current);
                     }
                 }
@@ -218,14 +230,10 @@ namespace DeviceCommon.DataParsing.LogRecords
                     // Only the stream whose record was just yielded is advanced, which keeps one
                     // pending record per stream.
                     var recordTypeEnumerator = recordTypeEnumerators[GetEnumeratorIndex(next)];
-                    if(!recordTypeEnumerator.MoveNext()) {
+                    if(!MoveNextDated(recordTypeEnumerator)) {
                         continue;
                     }
                     next = recordTypeEnumerator.Current;
-                    // Don't bother putting undated records on the heap.
-                    if(next.Type == 3 && next.Buffer[9] != 0x01) {
-                        continue;
-                    }
                     int i = 0;
                     // Inserting before the first strictly greater record keeps equal records in
                     // arrival order.
