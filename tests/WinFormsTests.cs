@@ -58,7 +58,8 @@ namespace Tests
                 if (box == null)
                     return;
                 timer.Stop();
-                timer.Tag = box.Text;
+                // The box, then its controls, which a closed box no longer lists.
+                timer.Tag = box.GetAllControls().ToArray();
                 box.GetAllControls().OfType<Button>().Single(b => b.Text == buttonText).PerformClick();
             };
             timer.Start();
@@ -154,7 +155,7 @@ namespace Tests
                 using (var answer = Answer("Cancel"))
                 {
                     Assert.True(form.PressEscape());
-                    Assert.Equal("Save Changes?", answer.Tag);
+                    Assert.Equal("Save Changes?", ((Control[])answer.Tag)[0].Text);
                 }
                 Assert.True(form.Visible);
 
@@ -196,8 +197,16 @@ namespace Tests
 
                 using (var answer = Answer("OK"))
                 {
-                    Helpers.GoToURL("/nonexistent/page.unknownextension");
-                    Assert.Equal("Unable to open default browser!", answer.Tag);
+                    string url = "/nonexistent/page.unknownextension?lang=en&section=" + new string('x', 200);
+                    Helpers.GoToURL(url);
+                    var box = (Control[])answer.Tag;
+                    Assert.Equal("Unable to open default browser!", box[0].Text);
+                    // The whole text shows literally, '&' included, and the box is tall enough for it.
+                    var text = box.OfType<Label>().Single();
+                    Assert.StartsWith("Visit '" + url + "' in your internet browser instead.\r\n\r\n", text.Text);
+                    Assert.False(text.UseMnemonic);
+                    Assert.True(text.GetPreferredSize(new Size(text.Width, 0)).Height <= text.Height);
+                    Assert.True(text.Bottom <= box.OfType<FlowLayoutPanel>().Single().Top);
                 }
             }
         }

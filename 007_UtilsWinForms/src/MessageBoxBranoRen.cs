@@ -14,6 +14,9 @@ namespace Utils.WinForms
 		private Label lblText;
 		private FlowLayoutPanel pnlButtons;
 
+		// Longer lines wrap at this width, as a message box's do.
+		private const int MaxTextWidth = 600;
+
 		private MessageBoxBranoRen(string text, string caption, Exception ex, MessageBoxIcon icon)
 		{
 			OSCompatibility.AdjustFontForXPVistaDefaults(this);
@@ -22,6 +25,10 @@ namespace Utils.WinForms
 
 			Text = caption;
 			lblText.Text = ex == null ? text : text + "\r\n\r\n" + ex.Message;
+			// The box grows with its text; the anchored label grows with it. Short texts keep the
+			// designed size.
+			var textSize = TextRenderer.MeasureText(lblText.Text, lblText.Font, new Size(MaxTextWidth, int.MaxValue), TextFormatFlags.WordBreak);
+			ClientSize += new Size(Math.Max(0, textSize.Width - lblText.Width), Math.Max(0, textSize.Height - lblText.Height));
 			picIcon.Image = GetIcon(icon);
 		}
 
@@ -123,6 +130,7 @@ namespace Utils.WinForms
 			lblText.Location = new Point(56, 14);
 			lblText.Name = "lblText";
 			lblText.Size = new Size(398, 80);
+			lblText.UseMnemonic = false;
 			// 
 			// pnlButtons
 			// 

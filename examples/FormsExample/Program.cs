@@ -28,8 +28,8 @@ namespace FormsExample
             banner.DismissButtonClicked += (o, e) => logger.Info("Banner dismissed");
             var link = new WebLinkLabel { Text = "Help pages", LinkURL = "http://localhost/help", Location = new Point(12, 100), Width = 150 };
             var question = new WebQuestionBox { ToolTip = "What the notes are for", LinkURL = "http://localhost/notes", Location = new Point(320, 62) };
-            var ellipsisBox = new EllipsisTextBox { Location = new Point(12, 130), Width = 200, AutoEllipsis = EllipsisFormat.Middle, Text = LongText };
-            var ellipsisLink = new EllipsisLinkLabel { Location = new Point(12, 160), Width = 200, AutoEllipsis = EllipsisFormat.End, Text = LongText };
+            var ellipsisBox = new EllipsisTextBox { Location = new Point(12, 130), Width = 200, AutoEllipsis = EllipsisFormat.Middle };
+            var ellipsisLink = new EllipsisLinkLabel { Location = new Point(12, 160), Width = 200, AutoEllipsis = EllipsisFormat.End };
             var busy = new Button { Text = "Work for 3 seconds", Location = new Point(12, 190), AutoSize = true };
             busy.Click += (o, e) =>
             {
@@ -41,6 +41,9 @@ namespace FormsExample
             txtNotes.TextChanged += (o, e) => logger.Info("Notes edited: " + txtNotes.Text);
 
             Controls.AddRange(new Control[] { txtNotes, question, link, ellipsisBox, ellipsisLink, busy, banner });
+            // The texts are compacted when set, so they are set once the controls have the form's font.
+            ellipsisBox.Text = LongText;
+            ellipsisLink.Text = LongText;
             AssignHandlersForDirtyControlTracking();
             FormClosed += (o, e) => logger.Info("Window closed");
         }
