@@ -125,9 +125,8 @@ namespace Tests
 
         private static List<Tuple<double, double>> Series(uint actualStop, uint targetStop, byte[][] records)
         {
-            var parser = Parser(records);
             var parameters = new Parameters(LogBytes.Parameters(1, 10, 4, 0, 0x37, 0x09400000, 1, 12, T, 0, 4, actualStop, 1, 13, targetStop));
-            return Activity.Extract(parser, parameters)
+            return Activity.Extract(Parser(records), parameters)
                 .Select(row => Tuple.Create((row.Timestamp - Start).TotalSeconds, row.Sample[0] * 256))
                 .ToList();
         }

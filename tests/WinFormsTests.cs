@@ -59,8 +59,9 @@ namespace Tests
                     return;
                 timer.Stop();
                 // The box, then its controls, which a closed box no longer lists.
-                timer.Tag = box.GetAllControls().ToArray();
-                box.GetAllControls().OfType<Button>().Single(b => b.Text == buttonText).PerformClick();
+                var controls = box.GetAllControls().ToArray();
+                timer.Tag = controls;
+                controls.OfType<Button>().Single(b => b.Text == buttonText).PerformClick();
             };
             timer.Start();
             return timer;
@@ -199,14 +200,14 @@ namespace Tests
                 {
                     string url = "/nonexistent/page.unknownextension?lang=en&section=" + new string('x', 200);
                     Helpers.GoToURL(url);
-                    var box = (Control[])answer.Tag;
-                    Assert.Equal("Unable to open default browser!", box[0].Text);
+                    var controls = (Control[])answer.Tag;
+                    Assert.Equal("Unable to open default browser!", controls[0].Text);
                     // The whole text shows literally, '&' included, and the box is tall enough for it.
-                    var text = box.OfType<Label>().Single();
+                    var text = controls.OfType<Label>().Single();
                     Assert.StartsWith("Visit '" + url + "' in your internet browser instead.\r\n\r\n", text.Text);
                     Assert.False(text.UseMnemonic);
                     Assert.True(text.GetPreferredSize(new Size(text.Width, 0)).Height <= text.Height);
-                    Assert.True(text.Bottom <= box.OfType<FlowLayoutPanel>().Single().Top);
+                    Assert.True(text.Bottom <= controls.OfType<FlowLayoutPanel>().Single().Top);
                 }
             }
         }
