@@ -81,6 +81,10 @@ namespace Tests
                 Assert.Empty(connection.ReadMetadata());
                 connection.WriteMetadata(metadata);
                 Assert.Equal(new[] { new byte[] { 1, 2 }, new byte[] { 4, 5, 6 } }, connection.ReadMetadata().ToArray());
+
+                // The second record's data runs past the 2048 bytes read.
+                connection.WriteMetadata(LogBytes.Record(21, 4, new byte[2021]).Concat(LogBytes.Record(6, 5, new byte[15])).ToArray());
+                Assert.Empty(connection.ReadMetadata());
             }
         }
 
@@ -130,6 +134,20 @@ namespace Tests
                 Assert.Equal(5000, task.Current);
                 Assert.Equal(epochs, TestDevices.Read(connection, 5));
                 Assert.Equal(flags != "", logger.Lines.Contains("Falling back to Cletus FASTREAD download..."));
+            }
+        }
+
+        [Fact]
+        public void ReadLun_ThrowsAFastRead2FailureOtherThanError31()
+        {
+            var devices = new TestDevices();
+            string path = devices.Add("a", "cletus", "CLE0001", "fastread2=timeout");
+            TestDevices.Area(path, 1, TestDevices.Bytes(100, 6));
+            TestDevices.Area(path, 5, TestDevices.Bytes(100, 7));
+            using (var connection = Open(devices, path))
+            {
+                Assert.Throws<IOException>(() => TestDevices.Read(connection, 1));
+                Assert.Throws<IOException>(() => TestDevices.Read(connection, 5));
             }
         }
 

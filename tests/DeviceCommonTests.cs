@@ -26,8 +26,9 @@ namespace Tests
         {
             byte[] first = LogBytes.Record(7, T, new byte[] { 1, 2, 3 });
             byte[] falseStart = { 0x1E, 9, 0, 0, 0, 0, 1, 0, 5, 0x00 };
+            byte[] longStart = { 0x1E, 9, 0, 0, 0, 0, 0xFF, 0xFF };
             byte[] second = LogBytes.Record(4, T - 10, new byte[] { 9 });
-            var stream = LogBytes.Stream(new byte[] { 0x55, 0x66 }, first, falseStart, second, new byte[] { 0x1E, 1 });
+            var stream = LogBytes.Stream(new byte[] { 0x55, 0x66 }, first, falseStart, longStart, second, new byte[] { 0x1E, 1 });
 
             var records = new List<Record>();
             foreach (Record r in new RecordEnumerator(stream))
@@ -42,7 +43,7 @@ namespace Tests
             stream.Position = 0;
             var offsets = new RecordScanner(stream).Cast<Tuple<byte, long>>().ToList();
             Assert.Equal(Tuple.Create((byte)7, 2L), offsets[0]);
-            Assert.Equal(Tuple.Create((byte)4, 2L + first.Length + falseStart.Length), offsets[1]);
+            Assert.Equal(Tuple.Create((byte)4, 2L + first.Length + falseStart.Length + longStart.Length), offsets[1]);
         }
 
         [Fact]
@@ -71,7 +72,6 @@ namespace Tests
             Assert.Null(selector.GetIndex(3));
             Assert.Empty(selector.GetEnumerable(3));
 
-            stream.Position = 0;
             selector.BuildIndex(new byte[] { 2, 3 });
             Assert.Null(selector.GetIndex(1));
             Assert.Equal(new long[] { 10 }, selector.GetIndex(2));

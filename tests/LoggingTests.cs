@@ -23,6 +23,11 @@ namespace Tests
         public void NLogLogger_WritesConsoleAtItsLevelAndFileAtDebug()
         {
             string folder = Path.Combine(Path.GetTempPath(), "nlog-" + Guid.NewGuid().ToString("N"));
+            // A configuration that already holds a rule with a plain target.
+            var memory = new NLog.Targets.MemoryTarget { Layout = "${message}" };
+            var config = new NLog.Config.LoggingConfiguration();
+            config.AddRuleForAllLevels(memory);
+            NLog.LogManager.Configuration = config;
             string console = CaptureConsole(() =>
             {
                 var logger = new NLogLogger(folder, "unit", NLogLogger.LogOutputFolderOverride.UseAsDirectoryOverride);
@@ -38,6 +43,7 @@ namespace Tests
             Assert.Contains("INFO|info line", console);
             Assert.Contains("ERROR|error line", console);
             Assert.DoesNotContain("debug line", console);
+            Assert.Contains("info line", memory.Logs);
 
             string file = File.ReadAllText(Path.Combine(folder, "unit.log"));
             Assert.Contains("INFO|info line", file);

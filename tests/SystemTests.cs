@@ -33,6 +33,8 @@ namespace Tests
             Assert.Equal("\nA", "\nA".StringToHex().HexToString());
             Assert.Equal("\"a,\"\"b\"\"\"", "a,\"b\"".GetCSVSafeValue());
             Assert.Equal("plain", "plain".GetCSVSafeValue());
+            Assert.Equal("\"say \"\"hi\"\"\"", "say \"hi\"".GetCSVSafeValue());
+            Assert.Equal("\"a\nb\"", "a\nb".GetCSVSafeValue());
             Assert.Equal("Camel Case Word", "CamelCaseWord".Wordify());
             Assert.Equal("some ID", "someID".Wordify());
             Assert.Equal("ID Number", "IDNumber".Wordify());
@@ -138,6 +140,7 @@ namespace Tests
 
             List<string> list = new[] { "x", "y" }.To<List<string>>();
             Assert.Equal(new[] { "x", "y" }, list);
+            Assert.Contains("Count: 2", list.PrintPublicPropertiesAndFields());
         }
 
         private static int FreePort()
@@ -158,14 +161,16 @@ namespace Tests
                 listener.Prefixes.Add(url);
                 listener.Start();
                 int requests = 0;
-                var server = new Thread(() =>
+                var server = System.Threading.Tasks.Task.Run(() =>
                 {
-                    var context = listener.GetContext();
-                    Interlocked.Increment(ref requests);
-                    context.Response.StatusCode = 200;
-                    context.Response.Close();
+                    while (requests < 2)
+                    {
+                        var context = listener.GetContext();
+                        // A transient failure first, then the answer.
+                        context.Response.StatusCode = Interlocked.Increment(ref requests) == 1 ? 503 : 200;
+                        context.Response.Close();
+                    }
                 });
-                server.Start();
 
                 var cancelled = new CancelRequest { Cancelled = true };
                 Assert.Null(((HttpWebRequest)WebRequest.Create(url)).SendWithRetry(cancelControl: cancelled));
@@ -174,8 +179,8 @@ namespace Tests
                 var control = new CancelRequest();
                 using (var response = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(url)).SendWithRetry(cancelControl: control))
                     Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                server.Join();
-                Assert.Equal(1, requests);
+                server.Wait();
+                Assert.Equal(2, requests);
             }
 
             string refused = "http://127.0.0.1:" + FreePort() + "/";

@@ -247,6 +247,13 @@ namespace Tests
                 Assert.Equal(text, box.FullText);
                 Assert.Equal(end, box.EllipsisText);
                 Assert.Equal(end, ((TextBox)box).Text);
+
+                // Typed text is kept when the box is resized.
+                box.SelectAll();
+                box.SelectedText = "typed";
+                box.Width = 200;
+                Assert.Equal("typed", box.FullText);
+                Assert.Equal("typed", ((TextBox)box).Text);
             }
             using (var link = new EllipsisLinkLabel { Width = 120, AutoEllipsis = EllipsisFormat.Start, Text = text })
                 Assert.StartsWith("...", link.EllipsisText);

@@ -245,16 +245,6 @@ namespace Cletus
                         // has no more data.
                         address = FastRead2(lun, buf, address, len);
 
-                        if (address == 0)
-                        {
-                            if (logger != null)
-                            {
-                                logger.Debug("Cletus FASTREAD2 download completed.");
-                            }
-                            
-                            return;
-                        }
-                        
                         if (!ProcessLogBuffer(
                             buf,
                             ref numPages,
@@ -272,13 +262,24 @@ namespace Cletus
                             
                             return;
                         }
+
+                        // The page read with a zero address is the last one and is kept.
+                        if (address == 0)
+                        {
+                            if (logger != null)
+                            {
+                                logger.Debug("Cletus FASTREAD2 download completed.");
+                            }
+                            
+                            return;
+                        }
                     } while (address > 0);
                 }
                 catch (Exception ex)
                 {
                     Exception current = ex;
                     // Only a Win32Exception found in the inner-exception chain decides the
-                    // outcome; an exception with no such inner one also falls through to FASTREAD.
+                    // outcome; an exception with no such inner one is rethrown.
                     while (current.InnerException != null)
                     {
                         if (current.InnerException is System.ComponentModel.Win32Exception)
@@ -292,6 +293,10 @@ namespace Cletus
                             throw;
                         }
                         current = current.InnerException;
+                    }
+                    if (current.InnerException == null)
+                    {
+                        throw;
                     }
                 }
                                              
@@ -472,6 +477,7 @@ namespace Cletus
                         }
                         current = current.InnerException;
                     }
+                    throw;
                 }
 
                 FastRead2Log(buf, address, stream, task, logger);
@@ -598,9 +604,9 @@ namespace Cletus
                 {
                     if (typeDesired == null || type == typeDesired)
                     {
-                        // The record is accepted only if its start plus size stays below the
-                        // payload length read.
-                        return offset + size < maxLogLength;
+                        // The record is accepted only if its data, after the 8-byte header,
+                        // lies within the payload length read.
+                        return offset + 9 - 1 + size <= maxLogLength;
                     }
                 }
 

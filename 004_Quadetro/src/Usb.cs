@@ -336,7 +336,7 @@ namespace Quadetro
                     return false;
 
                 // the log payload must be contained within the available bytes left in the buffer
-                return offset + totalLength < MMC_METADATA_BLOCKLEN;
+                return offset + 9 - 1 + totalLength <= buf.Length;
             }
 
             /// <summary>

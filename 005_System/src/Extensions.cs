@@ -185,7 +185,8 @@ namespace System
             // destination member is skipped.
             foreach (PropertyInfo prop in type.GetProperties())
             {
-                if (prop.CanRead)
+                // Indexers need index arguments and are left out.
+                if (prop.CanRead && prop.GetIndexParameters().Length == 0)
                 {
                     if (excludeVirtualProperties)
                     {
@@ -251,7 +252,8 @@ namespace System
 
             foreach (PropertyInfo prop in type.GetProperties())
             {
-                if (prop.CanRead)
+                // Indexers need index arguments and are left out.
+                if (prop.CanRead && prop.GetIndexParameters().Length == 0)
                 {
                     object result = prop.GetValue(o, null);
 
@@ -537,8 +539,8 @@ namespace System
         /// </summary>
         public static string GetCSVSafeValue(this object value)
         {
-            // Only values with a comma are quoted, their own quotes doubled.
-            if (value.ToString().Contains(','))
+            // Values with a comma, quote or line break are quoted, their own quotes doubled.
+            if (value.ToString().IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
             {
                 return "\"" +
                                 value.ToString().Replace("\"", "\"\"") + "\"";
@@ -665,11 +667,54 @@ namespace System
 
                         resp = ex.Response;
                     }
+                    else
+                    {
+                        // A sent request answers again with its first result, so the next try
+                        // goes out as a fresh copy; an error response is closed.
+                        if (ex.Response != null)
+                        {
+                            ex.Response.Close();
+                        }
+
+                        r = Renew(r);
+                    }
                 }
 
             }
             return resp;
 
+        }
+
+        /// <summary>
+        /// A new request with the address, method, headers and settings of r; a request whose
+        /// body was written is returned as it is, since the body can't be sent again.
+        /// </summary>
+        private static HttpWebRequest Renew(HttpWebRequest r)
+        {
+            if (r.ContentLength > 0)
+            {
+                return r;
+            }
+
+            var copy = (HttpWebRequest)WebRequest.Create(r.RequestUri);
+            copy.Method = r.Method;
+            copy.Accept = r.Accept;
+            copy.ContentType = r.ContentType;
+            copy.UserAgent = r.UserAgent;
+            copy.Referer = r.Referer;
+            copy.Timeout = r.Timeout;
+            copy.ReadWriteTimeout = r.ReadWriteTimeout;
+            copy.Credentials = r.Credentials;
+            copy.Proxy = r.Proxy;
+            copy.CookieContainer = r.CookieContainer;
+            foreach (string name in r.Headers)
+            {
+                if (!WebHeaderCollection.IsRestricted(name))
+                {
+                    copy.Headers[name] = r.Headers[name];
+                }
+            }
+            return copy;
         }
 
     }

@@ -133,15 +133,14 @@ namespace Utils.Logging
                 }
 
                 // A target being re-added is first removed from every rule and every wrapper, so
-                // one target sits under only one level at a time. Each target in a rule is cast to
-                // CompoundTargetBase, which holds for rules built here but throws for any other
-                // target type.
+                // one target sits under only one level at a time. Only the compound targets in a
+                // rule are wrappers; plain ones, as from a configuration file, hold no others.
                 foreach (LoggingRule rule in currentConfig.LoggingRules)
                 {
                     rule.Targets.Remove(target);
-                    foreach (Target t in rule.Targets)
+                    foreach (var t in rule.Targets.OfType<NLog.Targets.Wrappers.CompoundTargetBase>())
                     {
-                        ((NLog.Targets.Wrappers.CompoundTargetBase)t).Targets.Remove(target);
+                        t.Targets.Remove(target);
                     }
                 }
 

@@ -88,7 +88,7 @@ namespace Utils.WinForms
 			try
 			{
 				MethodInvoker invoke = () =>
-										{ if (condition() && bw.IsBusy) progress.ShowDialog(owner); };
+										{ if (condition() && bw.IsBusy) progress.ShowDialog(owner); progress.Dispose(); };
 				if (async)
 				{
 					// With an owner, the dialog is posted to the owner's UI thread and this call
@@ -98,8 +98,8 @@ namespace Utils.WinForms
 					else
 						ThreadPool.QueueUserWorkItem(o =>
 						{
-							invoke();
 							progress.Shown += (sender, e) => progress.BringToFront();
+							invoke();
 						});
 				}
 				else

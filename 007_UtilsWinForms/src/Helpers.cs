@@ -38,7 +38,7 @@ namespace Utils.WinForms
         {
             get
             {
-                return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version < new Version(6, 0, 6000);
+                return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= new Version(5, 1, 2600) && Environment.OSVersion.Version < new Version(6, 0, 6000);
             }
         }
 

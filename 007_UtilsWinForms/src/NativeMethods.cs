@@ -28,6 +28,7 @@ namespace Utils.WinForms
 		internal enum SetWindowPosFlags : uint
 		{
 			SWP_NOMOVE = 0x0002,
+			SWP_NOACTIVATE = 0x0010,
 			SWP_SHOWWINDOW = 0x0040,
 			SWP_NOOWNERZORDER = 0x0200,
 		}

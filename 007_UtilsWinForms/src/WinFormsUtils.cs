@@ -340,8 +340,9 @@ public static class FormExtensions
 
 	public static bool SetTopMostNoFocus(this Control parent)
 	{
-		// HWND_TOPMOST keeps the window above all non-topmost windows until changed.
-		return NativeMethods.SetWindowPos(parent.Handle, NativeMethods.HWND_TOPMOST, 0, 0, parent.Width, parent.Height, NativeMethods.SetWindowPosFlags.SWP_NOMOVE);
+		// HWND_TOPMOST keeps the window above all non-topmost windows until changed;
+		// SWP_NOACTIVATE leaves the focus where it is.
+		return NativeMethods.SetWindowPos(parent.Handle, NativeMethods.HWND_TOPMOST, 0, 0, parent.Width, parent.Height, NativeMethods.SetWindowPosFlags.SWP_NOMOVE | NativeMethods.SetWindowPosFlags.SWP_NOACTIVATE);
 	}
 	
 	public static bool SetNonTopMostNoZIndexChange(this Control parent)

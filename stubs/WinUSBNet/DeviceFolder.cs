@@ -108,11 +108,14 @@ namespace MadWizard.WinUSBNet
                 case 17 when IsCletus:
                     if (Setting("fastread2", "yes") == "no")
                         throw new IOException("FASTREAD2 failed.", new Win32Exception(31));
+                    if (Setting("fastread2", "yes") == "timeout")
+                        break;
                     uint address = BitConverter.ToUInt32(data, 0);
-                    byte[] page = Page(Area(value), (int)address, BitConverter.ToInt32(data, 4));
+                    byte[] log = Area(value);
+                    byte[] page = Page(log, (int)address, BitConverter.ToInt32(data, 4));
                     pipe.Enqueue(page);
-                    int payload = BitConverter.ToUInt16(page, 3) - CLETUS_PAGE_HEADER;
-                    logNextPointer = payload == 0 ? 0 : address + (uint)payload;
+                    uint next = address + BitConverter.ToUInt16(page, 3) - CLETUS_PAGE_HEADER;
+                    logNextPointer = next >= log.Length ? 0 : next;
                     break;
                 default:
                     throw new IOException("Unknown control request " + request + ".");

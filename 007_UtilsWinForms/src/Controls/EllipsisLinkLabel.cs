@@ -79,6 +79,17 @@ namespace Utils.WinForms.Controls
 			// width, not the already shortened text.
 			this.Text = this.FullText;
 		}
+
+		/// <summary>
+		/// <para>Clean up any resources being used, the tooltip included.</para>
+		/// </summary>
+		/// <param name="disposing"></param>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				this.tooltip.Dispose();
+			base.Dispose(disposing);
+		}
 		#endregion  // Properties
 
 		#region Public

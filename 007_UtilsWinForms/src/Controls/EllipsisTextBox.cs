@@ -79,6 +79,28 @@ namespace Utils.WinForms.Controls
 			// width, not the already shortened text.
 			this.Text = this.FullText;
 		}
+
+		/// <summary>
+		/// <para>Text typed into the box becomes the full text.</para>
+		/// </summary>
+		/// <param name="e"></param>
+		protected override void OnTextChanged(EventArgs e)
+		{
+			if (base.Text != this.shortText)
+				this.longText = this.shortText = base.Text;
+			base.OnTextChanged(e);
+		}
+
+		/// <summary>
+		/// <para>Clean up any resources being used, the tooltip included.</para>
+		/// </summary>
+		/// <param name="disposing"></param>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				this.tooltip.Dispose();
+			base.Dispose(disposing);
+		}
 		#endregion  // Properties
 
 		#region Public

@@ -140,11 +140,14 @@ namespace DeviceCommon.DataParsing.Log
                         // get record header
                         if (7 != reader.Read(buf, 1, 7))
                             throw new EndOfStreamException();
-                        // Length comes from bytes 6..7; reading payload plus the checksum byte
-                        // must fill exactly, otherwise end of stream is assumed.
+                        // Length comes from bytes 6..7; when the stream holds fewer than the payload
+                        // plus the checksum byte, the 0x1E was no record start and scanning resumes
+                        // just after it.
                         int payloadLen = BitConverter.ToUInt16(buf, 6);
-                        if (payloadLen+1 != reader.Read(buf, 8, payloadLen+1))
-                            throw new EndOfStreamException();
+                        if (payloadLen+1 != reader.Read(buf, 8, payloadLen+1)) {
+                            stream.Seek(position, SeekOrigin.Begin);
+                            continue;
+                        }
                         
                         /* 
                          * verify that all the bytes in the record 
@@ -365,8 +368,10 @@ namespace DeviceCommon.DataParsing.Log
         public void BuildIndex()
         {
             indices.Clear();
-            // The scanner shares this stream, so indexing leaves the stream position at the end.
+            // The scanner shares this stream and starts from its beginning; indexing leaves the
+            // stream position at the end.
             var s = new RecordScanner(this.stream);
+            s.Reset();
             foreach (Tuple<byte, long> index in s) {
                 if (!indices.ContainsKey(index.Item1)) {
                     indices.Add(index.Item1, new List<long>());
@@ -385,6 +390,7 @@ namespace DeviceCommon.DataParsing.Log
             }
             
             var s = new FilteredRecordScanner(this.stream, typeList);
+            s.Reset();
             foreach (Tuple<byte, long> index in s) {
                 this.indices[index.Item1].Add(index.Item2);
             }
