@@ -72,6 +72,7 @@ namespace Tests
             Assert.Null(selector.GetIndex(3));
             Assert.Empty(selector.GetEnumerable(3));
 
+            stream.Position = 0;
             selector.BuildIndex(new byte[] { 2, 3 });
             Assert.Null(selector.GetIndex(1));
             Assert.Equal(new long[] { 10 }, selector.GetIndex(2));

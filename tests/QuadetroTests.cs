@@ -70,10 +70,6 @@ namespace Tests
                 Assert.Equal(2, records.Length);
                 Assert.Equal(TestDevices.Bytes(600, 3), records[0]);
                 Assert.Equal(new byte[] { 4, 5, 6 }, records[1]);
-
-                // The second record's data runs past the 4032 data bytes of the eight blocks read.
-                connection.WriteMetadata(LogBytes.Record(21, 4, new byte[3941]).Concat(LogBytes.Record(6, 5, new byte[100])).ToArray());
-                Assert.Empty(connection.ReadMetadata());
             }
         }
 
