@@ -106,9 +106,10 @@ namespace MadWizard.WinUSBNet
                         pipe.Enqueue(Page(area, sent, CLETUS_PAGE));
                     break;
                 case 17 when IsCletus:
-                    if (Setting("fastread2", "yes") == "no")
+                    string fastRead2 = Setting("fastread2", "yes");
+                    if (fastRead2 == "no")
                         throw new IOException("FASTREAD2 failed.", new Win32Exception(31));
-                    if (Setting("fastread2", "yes") == "timeout")
+                    if (fastRead2 == "timeout")
                         break;
                     uint address = BitConverter.ToUInt32(data, 0);
                     byte[] log = Area(value);
