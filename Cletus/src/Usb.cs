@@ -35,12 +35,12 @@ namespace Cletus
                     logger.Info(GetLogPrefix() + "FastRead() lun:" + lun);
                 }
 
-                byte[] buf = new byte[2048];
+                byte[] buf = new byte[Interface.DATA_BYTES_PER_PAGE];
 
                 reader.Flush();
                 // Raised to 10 seconds before starting the transfer.
                 device.ControlPipeTimeout = 10000;
-                device.ControlOut(0x40, 16, (int)lun, 0);
+                device.ControlOut(0x40, 16, lun, 0);
 
                 while (true)
                 {
@@ -132,7 +132,7 @@ namespace Cletus
                     return false; // nothing to process
                 }
 
-                if (buf.Length != 2048)
+                if (buf.Length != Interface.DATA_BYTES_PER_PAGE)
                 {
                     return false; // malformed buffer
                 }
@@ -178,8 +178,8 @@ namespace Cletus
                 // Bytes 3-4 hold the page length including the 9-byte header, so a value of 509
                 // yields 500 payload bytes starting at offset 9; anything below 9 or above 2048
                 // rejects the page.
-                int payloadLen = BitConverter.ToUInt16(buf, 3) - 9;
-                if ((payloadLen < 0) || (payloadLen > buf.Length - 9))
+                int payloadLen = BitConverter.ToUInt16(buf, Interface.METADATA_PAGLEN_OFFSET) - Interface.METADATA_SIZE;
+                if ((payloadLen < 0) || (payloadLen > buf.Length - Interface.METADATA_SIZE))
                 {
                     if (logger != null)
                     {
@@ -208,7 +208,7 @@ namespace Cletus
                     task.Current += payloadLen;
                 }
 
-                stream.Write(buf, 9, payloadLen);
+                stream.Write(buf, Interface.METADATA_SIZE, payloadLen);
 
                 return true;
             }
@@ -233,8 +233,8 @@ namespace Cletus
                     }
 
                     UInt32 address = 0;
-                    int len = 2048;
-                    byte[] buf = new byte[2048];
+                    int len = Interface.DATA_BYTES_PER_PAGE;
+                    byte[] buf = new byte[Interface.DATA_BYTES_PER_PAGE];
                     
                     // FASTREAD2 will always request the full buffer size, regardless of
                     // the the actual remaining log size;  it is not necessary to keep
@@ -340,7 +340,7 @@ namespace Cletus
 
                 // Pre-fills the 9-byte header with 0xFF so a short transfer does not leave the
                 // previous page's header in place.
-                for (int i = 0; i < 9; ++i)
+                for (int i = 0; i < Interface.METADATA_SIZE; ++i)
                 {
                     buf[i] = 0xFF;
                 }
@@ -348,7 +348,7 @@ namespace Cletus
                 Array.Copy(BitConverter.GetBytes(address), 0, cmd, 0, 4);   // documented as 24-bit address, but this is actually a byte count
                 Array.Copy(BitConverter.GetBytes(length), 0, cmd, 4, 4);
 
-                device.ControlOut(0x40, 17, (int)lun, 0, cmd);
+                device.ControlOut(0x40, 17, lun, 0, cmd);
                
                 // Blocks until the full length arrives, even if the device sends less.
                 while (received < length)
@@ -358,7 +358,7 @@ namespace Cletus
 
                 // The next address comes from a separate query issued after the bulk data is
                 // drained.
-                return Get(0, 30);
+                return Get(Interface.ADDRESS_SPACE_READONLY, Interface.VAR_LOG_NEXT_POINTER);
             }
 
             public int GetExcessBulkData(int lun, byte[] buf, int offset, int length)
@@ -407,7 +407,7 @@ namespace Cletus
                 while (address > 0)
                 {
                     // Subsequent pages are always requested from LUN 1 in 2048-byte blocks.
-                    address = FastRead2(1, buf, address, 2048);
+                    address = FastRead2(Interface.LUN_LOG, buf, address, Interface.DATA_BYTES_PER_PAGE);
                     if (!ProcessLogBuffer(
                         buf,
                         ref numPages,
@@ -439,7 +439,7 @@ namespace Cletus
             /// </summary>
             private void ReadLog(Stream stream, ProgressTask task = null, ILogger logger = null)
             {
-                byte[] buf = new byte[2048];
+                byte[] buf = new byte[Interface.DATA_BYTES_PER_PAGE];
 
                 UInt32 address = 0x00000000;    // read from beginning
 
@@ -450,7 +450,7 @@ namespace Cletus
 
                 try
                 {             
-                    address = FastRead2(1, buf, address, 2048);
+                    address = FastRead2(Interface.LUN_LOG, buf, address, Interface.DATA_BYTES_PER_PAGE);
                 }
                 catch (Exception ex)
                 {                
@@ -469,7 +469,7 @@ namespace Cletus
 
                                 // Restarts the whole log through FastReadLun, which tries
                                 // FASTREAD2 again before using FASTREAD.
-                                FastReadLun(1, stream, task, logger); // fallthrough to legacy
+                                FastReadLun(Interface.LUN_LOG, stream, task, logger); // fallthrough to legacy
                                 return;
                             }
                             // all other Win32 errors, including cancellation, are rethrown
@@ -535,10 +535,10 @@ namespace Cletus
 
                 // Writes in 2048-byte blocks, using the byte offset as the device address; the
                 // last block may be shorter.
-                for (int i = 0; i < firmware.Length; i += 2048)
+                for (int i = 0; i < firmware.Length; i += Interface.MAX_WRITE_SIZE)
                 {
-                    int length = Math.Min(firmware.Length - i, 2048);
-                    this.Write(0, (uint) i, firmware, i, length);
+                    int length = Math.Min(firmware.Length - i, Interface.MAX_WRITE_SIZE);
+                    this.Write(Interface.LUN_FIRMWARE, (uint) i, firmware, i, length);
                 }
             }
 
@@ -550,16 +550,16 @@ namespace Cletus
                     logger.Info(GetLogPrefix() + "ReadMetadata()");
                 }
 
-                // Query 14 gives the metadata size; zero means there is nothing to return, and the
+                // LOG_SIZE gives the metadata size; zero means there is nothing to return, and the
                 // read is capped at 2048 bytes.
-                uint maxPayloadLength = Get(0, 14);
+                uint maxPayloadLength = Get(Interface.ADDRESS_SPACE_READONLY, Interface.VAR_LOG_SIZE);
                 if (maxPayloadLength == 0)
                 {
                     yield break;
                 }
 
                 maxPayloadLength = Math.Min(maxPayloadLength, 2048u);
-                byte[] buf = Read(1, 0, maxPayloadLength, task, logger);
+                byte[] buf = Read(Interface.LUN_LOG, 0, maxPayloadLength, task, logger);
                 if (buf == null)
                 {
                     yield break;
@@ -576,10 +576,10 @@ namespace Cletus
                         byte[] result = new byte[size];
 
                         // this buffer copy makes a result as expected for the legacy driver
-                        Buffer.BlockCopy(buf, (int)(idx + 9 - 1), result, 0, result.Length);
+                        Buffer.BlockCopy(buf, (int)(idx + LOG_HEADER_LENGTH - 1), result, 0, result.Length);
                         yield return result;
                     }
-                    idx += (uint)size + 9; // 9 == sizeof 2 byte length + 7 byte header??
+                    idx += (uint)size + LOG_HEADER_LENGTH;
                     if (idx >= buf.Length)
                     {                        
                         break;
@@ -590,7 +590,7 @@ namespace Cletus
             private bool IsValidLogHeader(byte[] buf, uint offset, uint maxLogLength, byte? typeDesired = null)
             {
                 // Requires the whole 9-byte header to fit before reading the size at offset 6.
-                if (offset + 9 > buf.Length)
+                if (offset + LOG_HEADER_LENGTH > buf.Length)
                 {
                     return false;
                 }
@@ -600,13 +600,13 @@ namespace Cletus
                 UInt16 size = BitConverter.ToUInt16(buf, (int)offset + 6);              
 
                 // 30 is a magic number for log, id 0x1E
-                if (id == 30)
+                if (id == LOG_HEADER_SYNC_BYTE)
                 {
                     if (typeDesired == null || type == typeDesired)
                     {
                         // The record is accepted only if its data, after the 8-byte header,
                         // lies within the payload length read.
-                        return offset + 9 - 1 + size <= maxLogLength;
+                        return offset + LOG_HEADER_LENGTH - 1 + size <= maxLogLength;
                     }
                 }
 
@@ -626,7 +626,7 @@ namespace Cletus
                     logger.Info(GetLogPrefix() + "WriteMetadata() metadata length: " + metadata.Length);
                 }
 
-                this.Write(1, 0, metadata, task, logger);
+                this.Write(Interface.LUN_LOG, 0, metadata, task, logger);
             }
 
 			// ________| ReadLun |________________________________________________
@@ -639,13 +639,13 @@ namespace Cletus
 
                 switch (lun)
                 {
-                    case 2:
+                    case Interface.LUN_EEPROM:
                         {
                             byte[] buffer = this.Read(lun, 0, 2048, task, logger);
                             stream.Write(buffer, 0, buffer.Length);
                         }
                         break;
-                    case 0:
+                    case Interface.LUN_FIRMWARE:
                         {
                             // LUN 0 is read as a fixed 128 KiB image in 64 reads of 2048 bytes.
                             byte[] buffer = new byte[131072];
@@ -657,12 +657,12 @@ namespace Cletus
                             stream.Write(buffer, 0, buffer.Length);
                         }
                         break;
-                    case 1:
+                    case Interface.LUN_LOG:
                         {
                             ReadLog(stream, task, logger);
                         }
                         break;
-                    case 5:
+                    case Interface.LUN_EPOCH_DATA:
                         {
                             FastReadLun(lun, stream, task, logger);
                         }

@@ -243,7 +243,7 @@ namespace Quadetro
                 for (int address = 0; address < firmware.Length; address += MMC_BLOCKLEN)
                 {
                     int length = Math.Min(firmware.Length - address, MMC_BLOCKLEN);
-                    Write(0, (uint)address, firmware, address, length, task, logger);
+                    Write(Interface.LUN_FIRMWARE, (uint)address, firmware, address, length, task, logger);
                 }
             }
 
@@ -283,7 +283,7 @@ namespace Quadetro
 
                 // The metadata area is the first 4096 bytes of LUN 1, which is eight 512-byte
                 // blocks.
-                byte[] buffer = ReadBlocks(1, 0, MMC_METADATA_BLOCKLEN, task, logger);
+                byte[] buffer = ReadBlocks(INTERNAL_LOG_LUN, 0, MMC_METADATA_BLOCKLEN, task, logger);
                 StripBlockHeaders(ref buffer, buffer);
                 if (buffer == null)
                     yield break;
@@ -302,12 +302,12 @@ namespace Quadetro
                     if (IsValidLogHeader(buffer, offset: pos, typeDesired: LOG_RECORD_TYPE_USER))
                     {
                         byte[] payload = new byte[totalLength];
-                        Buffer.BlockCopy(buffer, (int)pos + 9 - 1, payload, 0, payload.Length);
+                        Buffer.BlockCopy(buffer, (int)(pos + LOG_HEADER_SIZE - 1), payload, 0, payload.Length);
                         yield return payload;
                     }
 
                     // advance to the next record header
-                    pos += (uint)totalLength + 9;
+                    pos += (uint)totalLength + LOG_HEADER_SIZE;
 
                     // stop yielding data at the end of read buffer
                     if (buffer.Length <= pos) yield break;
@@ -336,7 +336,7 @@ namespace Quadetro
                     return false;
 
                 // the log payload must be contained within the available bytes left in the buffer
-                return offset + 9 - 1 + totalLength <= buf.Length;
+                return offset + LOG_HEADER_SIZE - 1 + totalLength <= buf.Length;
             }
 
             /// <summary>
@@ -354,7 +354,7 @@ namespace Quadetro
                     logger.Info(GetLogPrefix() + "WriteMetadata() metadata length: " + metadata.Length);
                 // Metadata goes to address 0 of LUN 1, which is the area ReadMetadata reads; it is
                 // limited to 4220 bytes by Write.
-                Write(1, 0, metadata, task, logger);
+                Write(INTERNAL_LOG_LUN, 0, metadata, task, logger);
             }
 
             /// <summary>
@@ -369,7 +369,7 @@ namespace Quadetro
                     logger.Info(GetLogPrefix() + "ReadLun() lun: " + lun);
                 switch (lun)
                 {
-                    case 0:
+                    case Interface.LUN_FIRMWARE:
                         byte[] FWVersionBuffer;
                         // Block 255 of LUN 0 is read first, and its byte 496 decides how much of
                         // LUN 0 is copied.
@@ -382,14 +382,14 @@ namespace Quadetro
                         // place.
                         stream.Write(FWVersionBuffer, 0, FWVersionBuffer.Length);
                         break;
-                    case 1:
-                    case 5:
+                    case INTERNAL_LOG_LUN:
+                    case EXTERNAL_LOG_LUN:
                         byte[] buffer = new byte[LOG_READ_CHUNK_SIZE];
                         uint logs_end;
                         if (INTERNAL_LOG_LUN == lun)
-                            logs_end = Get(0, Interface.VAR_LOG_BLOCK_COUNT);
+                            logs_end = Get(Interface.ADDRESS_SPACE_READONLY, Interface.VAR_LOG_BLOCK_COUNT);
                         else if (EXTERNAL_LOG_LUN == lun)
-                            logs_end = Get(0, Interface.VAR_EPOCH_LOG_BLOCK_COUNT);
+                            logs_end = Get(Interface.ADDRESS_SPACE_READONLY, Interface.VAR_EPOCH_LOG_BLOCK_COUNT);
                         else
                             logs_end = 0;
 
@@ -433,7 +433,7 @@ namespace Quadetro
                     // ASCII.
                     var ret = device.ControlIn(
                         VENDOR_REQUEST_IN,
-                        (byte)USB_REQUEST_CODE.GET_SERIAL_NUMBER, 0, 0, 13);
+                        (byte)USB_REQUEST_CODE.GET_SERIAL_NUMBER, 0, 0, Interface.SERIAL_NUMBER_SIZE);
                     return ASCIIEncoding.ASCII.GetString(ret);
                 }
                 catch

@@ -194,7 +194,7 @@ namespace DeviceCommon.DataParsing.LogRecords
         {
             while(recordTypeEnumerator.MoveNext()) {
                 var next = recordTypeEnumerator.Current;
-                if(next.Type != 3 || next.Buffer[9] == 0x01) {
+                if(next.Type != LogCodes.ZERO || next.Buffer[9] == 0x01) {
                     return true;
                 }
             }
