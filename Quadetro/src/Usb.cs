@@ -82,13 +82,11 @@ namespace Quadetro
                 {
                     using (BinaryWriter input = new BinaryWriter(requestBuffer))
                     {
-                        // This is the end address, not a byte count; the loop runs while address
-                        // is below it.
-                        uint remaining = address + (uint)length;
+                        uint endAddress = address + (uint)length;
                         int currentCount = 0;
                         int retries = 0;
                         int totalRetries = 0;
-                        while (address < remaining)
+                        while (address < endAddress)
                         {
                             try
                             {
@@ -97,7 +95,7 @@ namespace Quadetro
                                 // Each request covers at most 128 blocks, so 128 * 512 = 65536
                                 // bytes; a 300-block read becomes requests of 128, 128 and 44
                                 // blocks.
-                                currentCount = (int)Math.Min(remaining - address, Usb.MMC_BLOCKLEN * 128);
+                                currentCount = (int)Math.Min(endAddress - address, Usb.MMC_BLOCKLEN * 128);
                                 // Rewinding reuses the same 8-byte request for every chunk instead
                                 // of allocating a new one.
                                 input.Seek(0, SeekOrigin.Begin);

@@ -144,7 +144,6 @@ namespace Utils.Logging
                     }
                 }
 
-                var nameToAdd = _uniqueName;
                 var ruleForUniqueName = currentConfig.LoggingRules.Where(x =>
                 {
                     // Only a rule for exactly this name and this single level is reused; a second
@@ -154,7 +153,7 @@ namespace Utils.Logging
 
                 if (ruleForUniqueName == null)
                 {
-                    currentConfig.LoggingRules.Add(new LoggingRule(nameToAdd, level, new NLog.Targets.Wrappers.SplitGroupTarget(target)));
+                    currentConfig.LoggingRules.Add(new LoggingRule(_uniqueName, level, new NLog.Targets.Wrappers.SplitGroupTarget(target)));
                 }
                 else
                 {
@@ -163,7 +162,7 @@ namespace Utils.Logging
                     var newTarget = new NLog.Targets.Wrappers.SplitGroupTarget(target);
                     foreach (Target t in ruleForUniqueName.Targets)
                     {
-                        ((NLog.Targets.Wrappers.CompoundTargetBase)newTarget).Targets.Add(t); 
+                        newTarget.Targets.Add(t);
                     }
                     ruleForUniqueName.Targets.Clear();
                     ruleForUniqueName.Targets.Add(newTarget);

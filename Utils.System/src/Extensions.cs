@@ -943,8 +943,7 @@ namespace System
             // Epoch has Kind Unspecified and is subtracted as raw ticks, so date should already be
             // UTC for JavaScript use.
             DateTime epochTime = new DateTime(1970, 1, 1);
-            DateTime newHotDate = date;
-            return new TimeSpan(newHotDate.Ticks - epochTime.Ticks);
+            return new TimeSpan(date.Ticks - epochTime.Ticks);
         }
 
         public static double ToJSMilliseconds(this DateTime date)
@@ -1295,9 +1294,8 @@ namespace System
             if (precision > 0 | forceRounding)
             {
                 var decimalVal = Math.Round(d % 1, precision, MidpointRounding.AwayFromZero);
-                // This literal rounds to the double 1.0, so it matches a fraction that rounded up
-                // to a whole one, as 5.999 at precision 2.
-                if (decimalVal == 0.99999999999999999999)
+                // A fraction that rounded up to a whole one, as 5.999 at precision 2.
+                if (decimalVal == 1.0)
                 {
                     intVal = sign + string.Format("{0:#,0}", Math.Floor(d) + 1);
                 }

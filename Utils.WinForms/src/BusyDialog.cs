@@ -121,7 +121,6 @@ namespace Utils.WinForms
 
 		private void InitializeComponent()
 		{
-			new ComponentResourceManager(typeof(BusyDialog));
 			lblInfo = new Label();
 			progStatus = new ProgressBar();
 			SuspendLayout();

@@ -561,9 +561,7 @@ public static class VisualStyles
 												(int) foreColorProp, out foreColor) == SS_OK)
 				{
                     // COLORREF carries no alpha, so the colour is built fully opaque.
-                    var colorObj = Color.FromArgb((int)foreColor.R, (int)foreColor.G, (int)foreColor.B);
-
-					c.ForeColor =colorObj;
+					c.ForeColor = Color.FromArgb((int)foreColor.R, (int)foreColor.G, (int)foreColor.B);
 				}
 				else
 				{
@@ -579,9 +577,7 @@ public static class VisualStyles
 								 0,(int) fontProp,
 								 out themeFont) == SS_OK)
 				{
-                    var fontObj = Font.FromLogFont(themeFont);
-                    
-					c.Font = fontObj;
+					c.Font = Font.FromLogFont(themeFont);
 				}
 				else
 				{

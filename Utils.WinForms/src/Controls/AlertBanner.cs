@@ -136,13 +136,13 @@ namespace Utils.WinForms.Controls
 					lblText.AutoSize = false;
 
 					// Must get sizes BEFORE setting new height or width
-					Size szUsed = Size.Subtract(this.ClientRectangle.Size, GetUsedSizeNoLabel(ClientRectangle.Size));
+					Size szFree = Size.Subtract(this.ClientRectangle.Size, GetUsedSizeNoLabel(ClientRectangle.Size));
 
 					// The label takes the width the other items leave free. Its height is at least
 					// the banner's client height. Example: client width 950 with 150 used
 					// elsewhere gives a label 800 wide.
-					lblText.Size = new Size(szUsed.Width, Math.Max(this.ClientRectangle.Height,
-						lblText.GetPreferredSize(new Size(szUsed.Width, Screen.GetWorkingArea(this).Height)).Height));
+					lblText.Size = new Size(szFree.Width, Math.Max(this.ClientRectangle.Height,
+						lblText.GetPreferredSize(new Size(szFree.Width, Screen.GetWorkingArea(this).Height)).Height));
 				}
 
 				// Final look based on banner type.

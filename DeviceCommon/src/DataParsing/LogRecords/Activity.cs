@@ -287,36 +287,36 @@ namespace DeviceCommon.DataParsing.LogRecords
         {
             using (var enumerator = GetEnumerable(parser).GetEnumerator()) {
 
-                var bzg = new BogusTimeGenerator();
-                bzg.sampleRate = parameters[Parameters.Key.SAMPLE_RATE];
+                var timeGenerator = new BogusTimeGenerator();
+                timeGenerator.sampleRate = parameters[Parameters.Key.SAMPLE_RATE];
                 // dt is the time between samples, value in seconds.
-                bzg.dt = 1.0 / bzg.sampleRate;
+                timeGenerator.dt = 1.0 / timeGenerator.sampleRate;
                 var accelScale = SspCodec.Decode(parameters[Parameters.Key.ACCEL_SCALE]);
-                bzg.sampleTime = DateTimeUtils.FromUnixTime(parameters[Parameters.Key.TARGET_START_TIME]);
-                bzg.lastWholeSecond = bzg.sampleTime;
+                timeGenerator.sampleTime = DateTimeUtils.FromUnixTime(parameters[Parameters.Key.TARGET_START_TIME]);
+                timeGenerator.lastWholeSecond = timeGenerator.sampleTime;
 
                 var stopTime = GetStopTime(parser, parameters);
                 var nextRecordStart = stopTime;
                 // Reusable row object lets us provide a simpler interface for
                 // callers.
-                var row = new Row(bzg.sampleTime, new Sample());
-                bzg.accumulator = 0;
-                bzg.tick = 0;
+                var row = new Row(timeGenerator.sampleTime, new Sample());
+                timeGenerator.accumulator = 0;
+                timeGenerator.tick = 0;
 
                 bool moreEvents;
-                Action generateTimestamp = bzg.Tick;
-                while (bzg.sampleTime < stopTime) {
+                Action generateTimestamp = timeGenerator.Tick;
+                while (timeGenerator.sampleTime < stopTime) {
                     // Records dated before the current sample time are skipped. When records run
                     // out, stopTime becomes the fill target.
                     do {
                         moreEvents = enumerator.MoveNext();
                         nextRecordStart = moreEvents ? enumerator.Current.Timestamp : stopTime;
-                    } while (nextRecordStart < bzg.sampleTime);
+                    } while (nextRecordStart < timeGenerator.sampleTime);
 
                     // Gaps are filled by repeating the last Sample, which is a default Sample
                     // before any record. Each repeat gets a new timestamp.
-                    while (bzg.sampleTime < nextRecordStart) {
-                        row.Timestamp = bzg.sampleTime;
+                    while (timeGenerator.sampleTime < nextRecordStart) {
+                        row.Timestamp = timeGenerator.sampleTime;
                         yield return row;
 
                         generateTimestamp.Invoke();
@@ -328,7 +328,7 @@ namespace DeviceCommon.DataParsing.LogRecords
                             // without checking stopTime, so the last record can run past it.
                             while (extractor.MoveNext()) {
                                 var sample = extractor.Current;
-                                row.Timestamp = bzg.sampleTime;
+                                row.Timestamp = timeGenerator.sampleTime;
                                 row.Sample = sample;
                                 yield return row;
                                 generateTimestamp.Invoke();

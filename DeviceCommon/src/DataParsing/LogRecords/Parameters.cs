@@ -46,11 +46,7 @@ namespace DeviceCommon.DataParsing.LogRecords
 			public static readonly Key REASON_FOR_HALT = new Key(0x0000, 0x0011);
 			public static readonly Key SRAM_SIZE = new Key(0x0000, 0x0012);
 			public static readonly Key SPARE2 = new Key(0x0000, 0x0013);
-			/// <summary>
-			/// The single-zero literal 0x000 still means address space 0, the same as its
-			/// neighbours.
-			/// </summary>
-			public static readonly Key RTC_EVENT_COUNT = new Key(0x000, 0x0014);
+			public static readonly Key RTC_EVENT_COUNT = new Key(0x0000, 0x0014);
 			public static readonly Key UNEXPECTED_RESETS = new Key(0x0000, 0x0015);
 			public static readonly Key HARDFAULT_RESETS = new Key(0x0000, 0x0016);
 			public static readonly Key WATCHDOG_RESETS = new Key(0x0000, 0x0017);
